@@ -28,6 +28,7 @@ namespace JaldeMex.Fdt.ParameterHelper
 			if (System.IO.File.Exists(ddxmlFilePath))
 			{
 				this.ddxmlFilePath = ddxmlFilePath;
+				this.privateDdxmlObject = null;
 			}
 			else
 			{

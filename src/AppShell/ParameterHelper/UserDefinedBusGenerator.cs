@@ -1,5 +1,4 @@
 using DDXML_V35;
-using JaldeMex.Plugin.CommonClass;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
