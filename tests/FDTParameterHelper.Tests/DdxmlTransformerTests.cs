@@ -112,6 +112,23 @@ namespace JaldeMex.Fdt.ParameterHelper.Tests
 		}
 
 		[Fact]
+		public void GetBusInformationElementTakesAMissingDefaultValueAsZeroAndEscapesNames()
+		{
+			string objects =
+				"<CANopenObject index=\"1017\" name=\"Producer heartbeat time\" dataType=\"06\" accessType=\"rw\" />" +
+				"<CANopenObject index=\"1800\" name=\"TPDO1 &amp; &lt;fast&gt;\"><CANopenSubObject subIndex=\"01\" dataType=\"07\" accessType=\"rw\" /></CANopenObject>" +
+				"<CANopenObject index=\"1A00\" accessType=\"rw\"><CANopenSubObject subIndex=\"01\" name=\"&quot;Speed&quot;\" dataType=\"07\" accessType=\"rw\" defaultValue=\"0x20000210\" /></CANopenObject>";
+			string xml;
+			Assert.Null(BusInformation(this.WriteDevice("device.ddxml", Entity(objects)), 5, false, out xml));
+			XDocument document = XDocument.Parse(xml);
+			Assert.Equal("0", (string)document.Descendants(Cop + "ProducerHeartbeatTime").Single().Attribute("producerHeartbeatTime"));
+			XElement pdo = Element(document, "PDOParameter", "6144");
+			Assert.Equal("TPDO1 & <fast>", (string)pdo.Attribute("name"));
+			Assert.Equal("0", (string)pdo.Element(Cop + "COBId").Element(Cop + "DataObject").Attribute("value"));
+			Assert.Equal("\"Speed\"", (string)Element(document, "PDOMapping", "6656").Element(Cop + "MappingEntry").Attribute("name"));
+		}
+
+		[Fact]
 		public void GetBusInformationElementWritesCommentsOnlyWhenAsked()
 		{
 			string path = this.WriteDevice("device.ddxml", Entity(Objects));

@@ -2,6 +2,7 @@ using DDXML_V35;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Security;
 using System.Text;
 namespace JaldeMex.Fdt.ParameterHelper
 {
@@ -503,7 +504,7 @@ namespace JaldeMex.Fdt.ParameterHelper
 		private string PDOParameterList(CANopenObjectListCANopenObject coo, ushort index)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.AppendLine("      <cop:PDOParameter index=" + this.UInt16String(index) + " name=\"" + coo.name + "\">");
+			stringBuilder.AppendLine("      <cop:PDOParameter index=" + this.UInt16String(index) + " name=\"" + SecurityElement.Escape(coo.name) + "\">");
 			CANopenObjectListCANopenObjectCANopenSubObject[] cANopenSubObject = coo.CANopenSubObject;
 			for (int i = 0; i < cANopenSubObject.Length; i++)
 			{
@@ -542,7 +543,7 @@ namespace JaldeMex.Fdt.ParameterHelper
 					{
 						b += 1;
 						uint num2 = this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue);
-						stringBuilder.AppendLine("        <cop:MappingEntry applicationObject=" + this.UInt32String(num2) + this.AccessString(cANopenObjectListCANopenObjectCANopenSubObject.accessType) + " name=\"" + cANopenObjectListCANopenObjectCANopenSubObject.name + "\"/>");
+						stringBuilder.AppendLine("        <cop:MappingEntry applicationObject=" + this.UInt32String(num2) + this.AccessString(cANopenObjectListCANopenObjectCANopenSubObject.accessType) + " name=\"" + SecurityElement.Escape(cANopenObjectListCANopenObjectCANopenSubObject.name) + "\"/>");
 					}
 				}
 				if (b > 0)
@@ -683,7 +684,7 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			uint result = 0u;
 			dependsOnNodeId = false;
-			p = p.ToLower().Trim();
+			p = (p ?? "0").ToLower().Trim();
 			if (p.Contains("$"))
 			{
 				dependsOnNodeId = true;
