@@ -32,7 +32,7 @@ namespace JaldeMex.Fdt.ParameterHelper
 			}
 			else
 			{
-				returnValue = new ErrorValue(-9998, "FdtParameterHelperErrorCode", ddxmlFilePath);
+				returnValue = new ErrorValue((int)FdtParameterHelperErrorCode.TheDdxmlFilePathDoesNotExist, "FdtParameterHelperErrorCode", ddxmlFilePath);
 			}
 			return ErrorValue.SpecificString(returnValue);
 		}

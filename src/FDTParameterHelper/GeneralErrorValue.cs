@@ -7,7 +7,7 @@ namespace JaldeMex.Fdt.ParameterHelper
   public class GeneralErrorValue : ErrorValue
   {
     public GeneralErrorValue(string errorText)
-      : base(-9999, "FdtParameterHelperErrorCode", errorText)
+      : base((int)FdtParameterHelperErrorCode.GeneralError, "FdtParameterHelperErrorCode", errorText)
     { }
   }
 }
