@@ -33,11 +33,11 @@ namespace JaldeMex.Fdt.ParameterHelper
 			ErrorValue result;
 			if ((result = this.GenerateUserDefinedBus(stringBuilder, this.canOpen)) == null)
 			{
-				StringBuilder stringBuilder2 = new StringBuilder("<BusInformation xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" + Environment.NewLine + "  <UserDefinedBus>" + Environment.NewLine);
-				stringBuilder2.Append(UserDefinedBusGenerator.canopenInlineSchema);
-				stringBuilder2.Append(stringBuilder.ToString());
-				stringBuilder2.Append("  </UserDefinedBus>" + Environment.NewLine + "</BusInformation>" + Environment.NewLine);
-				userDefinedBusElement = stringBuilder2.ToString();
+				StringBuilder busInformation = new StringBuilder("<BusInformation xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" + Environment.NewLine + "  <UserDefinedBus>" + Environment.NewLine);
+				busInformation.Append(UserDefinedBusGenerator.canopenInlineSchema);
+				busInformation.Append(stringBuilder.ToString());
+				busInformation.Append("  </UserDefinedBus>" + Environment.NewLine + "</BusInformation>" + Environment.NewLine);
+				userDefinedBusElement = busInformation.ToString();
 			}
 			return result;
 		}
@@ -45,34 +45,30 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			ErrorValue result = null;
 			sb.AppendLine("<cop:DeviceList xmlns:cop=\"x-schema:#FDTCANopenParameterSchema\">");
-			CANopenFeaturesCANopenGeneralFeatures cANopenGeneralFeatures = canOpen.CANopenFeatures.CANopenGeneralFeatures;
+			CANopenFeaturesCANopenGeneralFeatures generalFeatures = canOpen.CANopenFeatures.CANopenGeneralFeatures;
 			sb.Append("  <cop:NetworkManagement canNodeID=" + this.UInt8String(this.nodeId));
-			sb.Append(" bootUpSlave=" + this.BoolString(cANopenGeneralFeatures.bootUpSlave));
-			sb.Append(" dynamicChannels=" + this.UInt8String(cANopenGeneralFeatures.dynamicChannels));
-			sb.Append(" groupMessaging=" + this.BoolString(cANopenGeneralFeatures.groupMessaging));
-			sb.Append(" lssSupported=" + this.BoolString(cANopenGeneralFeatures.layerSettingServiceSlave));
-			sb.Append(" sdoRequestingDevice=" + this.BoolString(cANopenGeneralFeatures.SDORequestingDevice));
-			sb.Append(" selfStartingDevice=" + this.BoolString(cANopenGeneralFeatures.selfStartingDevice));
+			sb.Append(" bootUpSlave=" + this.BoolString(generalFeatures.bootUpSlave));
+			sb.Append(" dynamicChannels=" + this.UInt8String(generalFeatures.dynamicChannels));
+			sb.Append(" groupMessaging=" + this.BoolString(generalFeatures.groupMessaging));
+			sb.Append(" lssSupported=" + this.BoolString(generalFeatures.layerSettingServiceSlave));
+			sb.Append(" sdoRequestingDevice=" + this.BoolString(generalFeatures.SDORequestingDevice));
+			sb.Append(" selfStartingDevice=" + this.BoolString(generalFeatures.selfStartingDevice));
 			sb.AppendLine(" >");
 			sb.AppendLine("    <cop:SupportedBaudRates>");
-			CANopenFeaturesBaudRateSupportedBaudRate[] supportedBaudRate = canOpen.CANopenFeatures.baudRate.supportedBaudRate;
-			for (int i = 0; i < supportedBaudRate.Length; i++)
+			foreach (CANopenFeaturesBaudRateSupportedBaudRate supportedBaudRate in canOpen.CANopenFeatures.baudRate.supportedBaudRate)
 			{
-				CANopenFeaturesBaudRateSupportedBaudRate cANopenFeaturesBaudRateSupportedBaudRate = supportedBaudRate[i];
-				sb.AppendLine("      <cop:BaudRate baudRateValue=\"" + cANopenFeaturesBaudRateSupportedBaudRate.value.ToString().Replace("Item", "") + "\" />");
+				sb.AppendLine("      <cop:BaudRate baudRateValue=\"" + supportedBaudRate.value.ToString().Replace("Item", "") + "\" />");
 			}
 			sb.AppendLine("    </cop:SupportedBaudRates>");
 			sb.AppendLine("  </cop:NetworkManagement>");
 			sb.AppendLine("  <cop:Device>");
 			List<ushort> indices = new List<ushort>();
 			Dictionary<ushort, CANopenObjectListCANopenObject> objects = new Dictionary<ushort, CANopenObjectListCANopenObject>();
-			CANopenObjectListCANopenObject[] cANopenObject = canOpen.CANopenObjectList.CANopenObject;
-			for (int i = 0; i < cANopenObject.Length; i++)
+			foreach (CANopenObjectListCANopenObject canopenObject in canOpen.CANopenObjectList.CANopenObject)
 			{
-				CANopenObjectListCANopenObject cANopenObjectListCANopenObject = cANopenObject[i];
-				ushort objectIndex = UserDefinedBusGenerator.UInt16FromBytes(cANopenObjectListCANopenObject.index);
+				ushort objectIndex = UserDefinedBusGenerator.UInt16FromBytes(canopenObject.index);
 				indices.Add(objectIndex);
-				objects.Add(objectIndex, cANopenObjectListCANopenObject);
+				objects.Add(objectIndex, canopenObject);
 			}
 			string cobIdSyncMessage = null;
 			string communicationCyclePeriod = null;
@@ -92,49 +88,49 @@ namespace JaldeMex.Fdt.ParameterHelper
 			StringBuilder pdoMappings = new StringBuilder();
 			List<string> unprocessedComments = new List<string>();
 			StringBuilder deviceParams = new StringBuilder();
-			foreach (ushort current in indices)
+			foreach (ushort index in indices)
 			{
-				CANopenObjectListCANopenObject cANopenObjectListCANopenObject = objects[current];
-				switch (current)
+				CANopenObjectListCANopenObject canopenObject = objects[index];
+				switch (index)
 				{
 				case 4101:
-					cobIdSyncMessage = this.CobIdSyncMessage(cANopenObjectListCANopenObject);
+					cobIdSyncMessage = this.CobIdSyncMessage(canopenObject);
 					continue;
 				case 4102:
-					communicationCyclePeriod = this.CommunicationCyclePeriod(cANopenObjectListCANopenObject);
+					communicationCyclePeriod = this.CommunicationCyclePeriod(canopenObject);
 					continue;
 				case 4103:
-					synchronousWindowLength = this.SynchronousWindowLength(cANopenObjectListCANopenObject);
+					synchronousWindowLength = this.SynchronousWindowLength(canopenObject);
 					continue;
 				case 4108:
-					guardTime = this.GuardTime(cANopenObjectListCANopenObject);
+					guardTime = this.GuardTime(canopenObject);
 					continue;
 				case 4109:
-					lifeTimeFactor = this.LifeTimeFactor(cANopenObjectListCANopenObject);
+					lifeTimeFactor = this.LifeTimeFactor(canopenObject);
 					continue;
 				case 4114:
-					cobIdTimeStampObject = this.CobIdTimeStampObject(cANopenObjectListCANopenObject);
+					cobIdTimeStampObject = this.CobIdTimeStampObject(canopenObject);
 					continue;
 				case 4116:
-					cobIdEmcy = this.CobIdEMCY(cANopenObjectListCANopenObject);
+					cobIdEmcy = this.CobIdEMCY(canopenObject);
 					continue;
 				case 4117:
-					inhibitTimeEmcy = this.InhibitTimeEMCY(cANopenObjectListCANopenObject);
+					inhibitTimeEmcy = this.InhibitTimeEMCY(canopenObject);
 					continue;
 				case 4118:
-					consumerHeartbeatTimeList = this.ConsumerHeartbeatTimeList(cANopenObjectListCANopenObject);
+					consumerHeartbeatTimeList = this.ConsumerHeartbeatTimeList(canopenObject);
 					continue;
 				case 4119:
-					producerHeartbeatTime = this.ProducerHeartbeatTime(cANopenObjectListCANopenObject);
+					producerHeartbeatTime = this.ProducerHeartbeatTime(canopenObject);
 					continue;
 				case 4121:
-					synchronousCounterOverflowValue = this.SynchronousCounterOverflowValue(cANopenObjectListCANopenObject);
+					synchronousCounterOverflowValue = this.SynchronousCounterOverflowValue(canopenObject);
 					continue;
 				case 4136:
-					emergencyConsumerObject = this.EmergencyConsumerObject(cANopenObjectListCANopenObject);
+					emergencyConsumerObject = this.EmergencyConsumerObject(canopenObject);
 					continue;
 				case 4137:
-					errorBehaviorObject = this.ErrorBehaviorObject(cANopenObjectListCANopenObject);
+					errorBehaviorObject = this.ErrorBehaviorObject(canopenObject);
 					continue;
 				case 4104:
 				case 4105:
@@ -149,28 +145,26 @@ namespace JaldeMex.Fdt.ParameterHelper
 				case 4120:
 					continue;
 				}
-				if (current >= 4608 && current < 4736)
+				if (index >= 4608 && index < 4736)
 				{
-					this.SDOParameterList(sdoParameters, cANopenObjectListCANopenObject, current);
+					this.SDOParameterList(sdoParameters, canopenObject, index);
 					this.AddComment(sdoParameters);
 				}
 				else
 				{
-					if ((current >= 5120 && current < 5632) || (current >= 6144 && current < 6656))
+					if ((index >= 5120 && index < 5632) || (index >= 6144 && index < 6656))
 					{
 						bool hasMapping = false;
-						ushort mappingIndex = (ushort)(current + 512);
+						ushort mappingIndex = (ushort)(index + 512);
 						if (objects.ContainsKey(mappingIndex))
 						{
 							CANopenObjectListCANopenObject mappingObject = objects[mappingIndex];
 							if (UserDefinedBusGenerator.ObjectHasChildren(mappingObject))
 							{
-								CANopenObjectListCANopenObjectCANopenSubObject[] cANopenSubObject = mappingObject.CANopenSubObject;
-								for (int i = 0; i < cANopenSubObject.Length; i++)
+								foreach (CANopenObjectListCANopenObjectCANopenSubObject subObject in mappingObject.CANopenSubObject)
 								{
-									CANopenObjectListCANopenObjectCANopenSubObject cANopenObjectListCANopenObjectCANopenSubObject = cANopenSubObject[i];
-									byte b = UserDefinedBusGenerator.UInt8FromBytes(cANopenObjectListCANopenObjectCANopenSubObject.subIndex);
-									if (b > 0)
+									byte subIndex = UserDefinedBusGenerator.UInt8FromBytes(subObject.subIndex);
+									if (subIndex > 0)
 									{
 										hasMapping = true;
 										break;
@@ -180,48 +174,41 @@ namespace JaldeMex.Fdt.ParameterHelper
 						}
 						if (hasMapping)
 						{
-							pdoParameters.Append(this.PDOParameterList(cANopenObjectListCANopenObject, current));
+							pdoParameters.Append(this.PDOParameterList(canopenObject, index));
 							this.AddComment(pdoParameters);
 						}
 					}
 					else
 					{
-						if ((current >= 5632 && current < 6144) || (current >= 6656 && current < 7168))
+						if ((index >= 5632 && index < 6144) || (index >= 6656 && index < 7168))
 						{
-							pdoMappings.Append(this.PDOMappingList(cANopenObjectListCANopenObject, current));
+							pdoMappings.Append(this.PDOMappingList(canopenObject, index));
 							this.AddComment(pdoMappings);
 						}
 						else
 						{
-							if (current >= 8096 && current < 8143)
+							if (index >= 8096 && index < 8143)
 							{
-								this.ObjectScannerList(cANopenObjectListCANopenObject, current);
+								this.ObjectScannerList(canopenObject, index);
 							}
 							else
 							{
-								if (current >= 8144 && current < 8191)
+								if (index >= 8144 && index < 8191)
 								{
-									this.ObjectDispatchingList(cANopenObjectListCANopenObject, current);
+									this.ObjectDispatchingList(canopenObject, index);
 								}
 								else
 								{
-									if (current >= 8192)
+									if (index >= 8192)
 									{
-										deviceParams.Append(this.DeviceParamList(cANopenObjectListCANopenObject, current));
+										deviceParams.Append(this.DeviceParamList(canopenObject, index));
 										this.AddComment(deviceParams);
 									}
 									else
 									{
 										if (this.generateComments)
 										{
-											unprocessedComments.Add(string.Concat(new string[]
-											{
-												"Unprocessed CANopen object! Index= ",
-												this.UInt16String(current),
-												" hex(",
-												this.UInt16String(current, true),
-												")"
-											}));
+											unprocessedComments.Add("Unprocessed CANopen object! Index= " + this.UInt16String(index) + " hex(" + this.UInt16String(index, true) + ")");
 										}
 									}
 								}
@@ -270,9 +257,9 @@ namespace JaldeMex.Fdt.ParameterHelper
 			if (unprocessedComments.Count > 0)
 			{
 				unprocessedComments.Sort();
-				foreach (string current2 in unprocessedComments)
+				foreach (string comment in unprocessedComments)
 				{
-					sb.AppendLine("  <!-- " + current2 + " -->");
+					sb.AppendLine("  <!-- " + comment + " -->");
 				}
 			}
 			sb.AppendLine("  </cop:Device>");
@@ -281,11 +268,11 @@ namespace JaldeMex.Fdt.ParameterHelper
 		}
 		private string CobIdSyncMessage(CANopenObjectListCANopenObject coo)
 		{
-			bool flag;
-			uint value = this.UInt32FromString(coo.defaultValue, out flag);
+			bool dependsOnNodeId;
+			uint value = this.UInt32FromString(coo.defaultValue, out dependsOnNodeId);
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.AppendLine("    <cop:CobIdSyncMessage>");
-			this.AppendCOBId(coo.accessType, flag, value, stringBuilder);
+			this.AppendCOBId(coo.accessType, dependsOnNodeId, value, stringBuilder);
 			stringBuilder.AppendLine("    </cop:CobIdSyncMessage>");
 			this.AssertNoSubIndex(coo);
 			return stringBuilder.ToString();
@@ -336,47 +323,47 @@ namespace JaldeMex.Fdt.ParameterHelper
 		}
 		private string GuardTime(CANopenObjectListCANopenObject coo)
 		{
-			uint num = this.UInt32FromString(coo.defaultValue);
+			uint value = this.UInt32FromString(coo.defaultValue);
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.AppendLine("    <cop:GuardTime guardTime=" + this.UInt16String((ushort)num) + UserDefinedBusGenerator.AccessString(coo.accessType) + " />");
+			stringBuilder.AppendLine("    <cop:GuardTime guardTime=" + this.UInt16String((ushort)value) + UserDefinedBusGenerator.AccessString(coo.accessType) + " />");
 			this.AssertNoSubIndex(coo);
 			return stringBuilder.ToString();
 		}
 		private string LifeTimeFactor(CANopenObjectListCANopenObject coo)
 		{
-			uint num = this.UInt32FromString(coo.defaultValue);
+			uint value = this.UInt32FromString(coo.defaultValue);
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.AppendLine("    <cop:LifeTimeFactor lifeTimeFactor=" + this.UInt8String((byte)num) + UserDefinedBusGenerator.AccessString(coo.accessType) + " />");
+			stringBuilder.AppendLine("    <cop:LifeTimeFactor lifeTimeFactor=" + this.UInt8String((byte)value) + UserDefinedBusGenerator.AccessString(coo.accessType) + " />");
 			this.AssertNoSubIndex(coo);
 			return stringBuilder.ToString();
 		}
 		private string CobIdTimeStampObject(CANopenObjectListCANopenObject coo)
 		{
-			bool flag;
-			uint value = this.UInt32FromString(coo.defaultValue, out flag);
+			bool dependsOnNodeId;
+			uint value = this.UInt32FromString(coo.defaultValue, out dependsOnNodeId);
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.AppendLine("    <cop:CobIdTimeStampObject>");
-			this.AppendCOBId(coo.accessType, flag, value, stringBuilder);
+			this.AppendCOBId(coo.accessType, dependsOnNodeId, value, stringBuilder);
 			stringBuilder.AppendLine("    </cop:CobIdTimeStampObject>");
 			this.AssertNoSubIndex(coo);
 			return stringBuilder.ToString();
 		}
 		private string CobIdEMCY(CANopenObjectListCANopenObject coo)
 		{
-			bool flag;
-			uint value = this.UInt32FromString(coo.defaultValue, out flag);
+			bool dependsOnNodeId;
+			uint value = this.UInt32FromString(coo.defaultValue, out dependsOnNodeId);
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.AppendLine("    <cop:CobIdEMCY>");
-			this.AppendCOBId(coo.accessType, flag, value, stringBuilder);
+			this.AppendCOBId(coo.accessType, dependsOnNodeId, value, stringBuilder);
 			stringBuilder.AppendLine("    </cop:CobIdEMCY>");
 			this.AssertNoSubIndex(coo);
 			return stringBuilder.ToString();
 		}
 		private string InhibitTimeEMCY(CANopenObjectListCANopenObject coo)
 		{
-			uint num = this.UInt32FromString(coo.defaultValue);
+			uint value = this.UInt32FromString(coo.defaultValue);
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.AppendLine("    <cop:InhibitTimeEMCY inhibitTimeEMCY=" + this.UInt32String(num) + UserDefinedBusGenerator.AccessString(coo.accessType) + " />");
+			stringBuilder.AppendLine("    <cop:InhibitTimeEMCY inhibitTimeEMCY=" + this.UInt32String(value) + UserDefinedBusGenerator.AccessString(coo.accessType) + " />");
 			this.AssertNoSubIndex(coo);
 			return stringBuilder.ToString();
 		}
@@ -384,15 +371,13 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.AppendLine("    <cop:ConsumerHeartbeatTimeList>");
-			CANopenObjectListCANopenObjectCANopenSubObject[] cANopenSubObject = coo.CANopenSubObject;
-			for (int i = 0; i < cANopenSubObject.Length; i++)
+			foreach (CANopenObjectListCANopenObjectCANopenSubObject subObject in coo.CANopenSubObject)
 			{
-				CANopenObjectListCANopenObjectCANopenSubObject cANopenObjectListCANopenObjectCANopenSubObject = cANopenSubObject[i];
-				byte num = UserDefinedBusGenerator.UInt8FromBytes(cANopenObjectListCANopenObjectCANopenSubObject.subIndex);
-				if (num > 0)
+				byte subIndex = UserDefinedBusGenerator.UInt8FromBytes(subObject.subIndex);
+				if (subIndex > 0)
 				{
-					uint num2 = this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue);
-					stringBuilder.AppendLine("      <cop:ConsumerHeartbeatTime consumerHeartbeatTime=" + this.UInt32String(num2) + " />");
+					uint value = this.UInt32FromString(subObject.defaultValue);
+					stringBuilder.AppendLine("      <cop:ConsumerHeartbeatTime consumerHeartbeatTime=" + this.UInt32String(value) + " />");
 				}
 			}
 			stringBuilder.AppendLine("    </cop:ConsumerHeartbeatTimeList>");
@@ -416,11 +401,11 @@ namespace JaldeMex.Fdt.ParameterHelper
 		}
 		private string EmergencyConsumerObject(CANopenObjectListCANopenObject coo)
 		{
-			bool flag;
-			uint value = this.UInt32FromString(coo.defaultValue, out flag);
+			bool dependsOnNodeId;
+			uint value = this.UInt32FromString(coo.defaultValue, out dependsOnNodeId);
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.AppendLine("    <cop:EmergencyConsumerObject>");
-			this.AppendCOBId(coo.accessType, flag, value, stringBuilder);
+			this.AppendCOBId(coo.accessType, dependsOnNodeId, value, stringBuilder);
 			stringBuilder.AppendLine("    </cop:EmergencyConsumerObject>");
 			this.AssertNoSubIndex(coo);
 			return stringBuilder.ToString();
@@ -431,29 +416,27 @@ namespace JaldeMex.Fdt.ParameterHelper
 			stringBuilder.AppendLine("    <cop:ErrorBehaviorObject>");
 			if (UserDefinedBusGenerator.ObjectHasChildren(coo))
 			{
-				CANopenObjectListCANopenObjectCANopenSubObject[] cANopenSubObject = coo.CANopenSubObject;
-				for (int i = 0; i < cANopenSubObject.Length; i++)
+				foreach (CANopenObjectListCANopenObjectCANopenSubObject subObject in coo.CANopenSubObject)
 				{
-					CANopenObjectListCANopenObjectCANopenSubObject cANopenObjectListCANopenObjectCANopenSubObject = cANopenSubObject[i];
-					uint num = this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue);
-					byte b = UserDefinedBusGenerator.UInt8FromBytes(cANopenObjectListCANopenObjectCANopenSubObject.subIndex);
-					if (b == 1)
+					uint value = this.UInt32FromString(subObject.defaultValue);
+					byte subIndex = UserDefinedBusGenerator.UInt8FromBytes(subObject.subIndex);
+					if (subIndex == 1)
 					{
-						stringBuilder.AppendLine("      <cop:CanOpenCommunicationError communicationError=" + this.UInt8String((byte)num) + this.AccessString(cANopenObjectListCANopenObjectCANopenSubObject.accessType) + " />");
+						stringBuilder.AppendLine("      <cop:CanOpenCommunicationError communicationError=" + this.UInt8String((byte)value) + this.AccessString(subObject.accessType) + " />");
 					}
 					else
 					{
-						if (b > 1)
+						if (subIndex > 1)
 						{
-							stringBuilder.AppendLine("      <cop:SpecificError specificError=" + this.UInt8String((byte)num) + this.AccessString(cANopenObjectListCANopenObjectCANopenSubObject.accessType) + " />");
+							stringBuilder.AppendLine("      <cop:SpecificError specificError=" + this.UInt8String((byte)value) + this.AccessString(subObject.accessType) + " />");
 						}
 					}
 				}
 			}
 			else
 			{
-				uint num2 = this.UInt32FromString(coo.defaultValue);
-				stringBuilder.AppendLine("      <cop:CanOpenCommunicationError communicationError=" + this.UInt8String((byte)num2) + UserDefinedBusGenerator.AccessString(coo.accessType) + " />");
+				uint value = this.UInt32FromString(coo.defaultValue);
+				stringBuilder.AppendLine("      <cop:CanOpenCommunicationError communicationError=" + this.UInt8String((byte)value) + UserDefinedBusGenerator.AccessString(coo.accessType) + " />");
 			}
 			stringBuilder.AppendLine("    </cop:ErrorBehaviorObject>");
 			return stringBuilder.ToString();
@@ -462,38 +445,36 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			ErrorValue result = null;
 			sb.AppendLine("      <cop:SDOParameter canNodeID=" + this.UInt8String(this.nodeId) + " index=" + this.UInt16String(index) + ">");
-			CANopenObjectListCANopenObjectCANopenSubObject[] cANopenSubObject = coo.CANopenSubObject;
-			for (int i = 0; i < cANopenSubObject.Length; i++)
+			foreach (CANopenObjectListCANopenObjectCANopenSubObject subObject in coo.CANopenSubObject)
 			{
-				CANopenObjectListCANopenObjectCANopenSubObject cANopenObjectListCANopenObjectCANopenSubObject = cANopenSubObject[i];
-				if (cANopenObjectListCANopenObjectCANopenSubObject.defaultValue == null)
+				if (subObject.defaultValue == null)
 				{
-					cANopenObjectListCANopenObjectCANopenSubObject.defaultValue = "0";
+					subObject.defaultValue = "0";
 				}
-				byte b = UserDefinedBusGenerator.UInt8FromBytes(cANopenObjectListCANopenObjectCANopenSubObject.subIndex);
-				if (b == 1)
+				byte subIndex = UserDefinedBusGenerator.UInt8FromBytes(subObject.subIndex);
+				if (subIndex == 1)
 				{
-					bool flag;
-					uint num = this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue, out flag);
+					bool dependsOnNodeId;
+					uint value = this.UInt32FromString(subObject.defaultValue, out dependsOnNodeId);
 					sb.AppendLine("        <cop:COBIdRx>");
-					this.AppendCOBId(cANopenObjectListCANopenObjectCANopenSubObject.accessType, flag, num, sb);
+					this.AppendCOBId(subObject.accessType, dependsOnNodeId, value, sb);
 					sb.AppendLine("        </cop:COBIdRx>");
 				}
 				else
 				{
-					if (b == 2)
+					if (subIndex == 2)
 					{
-						bool flag2;
-						uint num2 = this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue, out flag2);
+						bool dependsOnNodeId;
+						uint value = this.UInt32FromString(subObject.defaultValue, out dependsOnNodeId);
 						sb.AppendLine("        <cop:COBIdTx>");
-						this.AppendCOBId(cANopenObjectListCANopenObjectCANopenSubObject.accessType, flag2, num2, sb);
+						this.AppendCOBId(subObject.accessType, dependsOnNodeId, value, sb);
 						sb.AppendLine("        </cop:COBIdTx>");
 					}
 					else
 					{
-						if (b != 0)
+						if (subIndex != 0)
 						{
-							result = new GeneralErrorValue("Unexpected SubIndex for SDOParameter= " + index.ToString() + ". subIndex=" + b.ToString());
+							result = new GeneralErrorValue("Unexpected SubIndex for SDOParameter= " + index.ToString() + ". subIndex=" + subIndex.ToString());
 						}
 					}
 				}
@@ -505,23 +486,21 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.AppendLine("      <cop:PDOParameter index=" + this.UInt16String(index) + " name=\"" + SecurityElement.Escape(coo.name) + "\">");
-			CANopenObjectListCANopenObjectCANopenSubObject[] cANopenSubObject = coo.CANopenSubObject;
-			for (int i = 0; i < cANopenSubObject.Length; i++)
+			foreach (CANopenObjectListCANopenObjectCANopenSubObject subObject in coo.CANopenSubObject)
 			{
-				CANopenObjectListCANopenObjectCANopenSubObject cANopenObjectListCANopenObjectCANopenSubObject = cANopenSubObject[i];
-				byte num = UserDefinedBusGenerator.UInt8FromBytes(cANopenObjectListCANopenObjectCANopenSubObject.subIndex);
-				if (num == 1)
+				byte subIndex = UserDefinedBusGenerator.UInt8FromBytes(subObject.subIndex);
+				if (subIndex == 1)
 				{
-					bool flag;
-					uint num2 = this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue, out flag);
-					this.AppendCOBId(cANopenObjectListCANopenObjectCANopenSubObject.accessType, flag, num2, stringBuilder);
+					bool dependsOnNodeId;
+					uint value = this.UInt32FromString(subObject.defaultValue, out dependsOnNodeId);
+					this.AppendCOBId(subObject.accessType, dependsOnNodeId, value, stringBuilder);
 				}
 				else
 				{
-					if (num == 2)
+					if (subIndex == 2)
 					{
-						byte value = (byte)this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue);
-						this.AppendTransmissionType(cANopenObjectListCANopenObjectCANopenSubObject.accessType, value, stringBuilder);
+						byte value = (byte)this.UInt32FromString(subObject.defaultValue);
+						this.AppendTransmissionType(subObject.accessType, value, stringBuilder);
 					}
 				}
 			}
@@ -531,24 +510,22 @@ namespace JaldeMex.Fdt.ParameterHelper
 		private string PDOMappingList(CANopenObjectListCANopenObject coo, ushort index)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			byte b = 0;
+			byte mappingCount = 0;
 			if (UserDefinedBusGenerator.ObjectHasChildren(coo))
 			{
-				CANopenObjectListCANopenObjectCANopenSubObject[] cANopenSubObject = coo.CANopenSubObject;
-				for (int i = 0; i < cANopenSubObject.Length; i++)
+				foreach (CANopenObjectListCANopenObjectCANopenSubObject subObject in coo.CANopenSubObject)
 				{
-					CANopenObjectListCANopenObjectCANopenSubObject cANopenObjectListCANopenObjectCANopenSubObject = cANopenSubObject[i];
-					byte num = UserDefinedBusGenerator.UInt8FromBytes(cANopenObjectListCANopenObjectCANopenSubObject.subIndex);
-					if (num > 0)
+					byte subIndex = UserDefinedBusGenerator.UInt8FromBytes(subObject.subIndex);
+					if (subIndex > 0)
 					{
-						b += 1;
-						uint num2 = this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue);
-						stringBuilder.AppendLine("        <cop:MappingEntry applicationObject=" + this.UInt32String(num2) + this.AccessString(cANopenObjectListCANopenObjectCANopenSubObject.accessType) + " name=\"" + SecurityElement.Escape(cANopenObjectListCANopenObjectCANopenSubObject.name) + "\"/>");
+						mappingCount += 1;
+						uint value = this.UInt32FromString(subObject.defaultValue);
+						stringBuilder.AppendLine("        <cop:MappingEntry applicationObject=" + this.UInt32String(value) + this.AccessString(subObject.accessType) + " name=\"" + SecurityElement.Escape(subObject.name) + "\"/>");
 					}
 				}
-				if (b > 0)
+				if (mappingCount > 0)
 				{
-					stringBuilder.Insert(0, "      <cop:PDOMapping index=" + this.UInt16String(index) + " pdoMappingValueSubIndex0=" + this.UInt8String(b) + UserDefinedBusGenerator.AccessString(coo.accessType) + ">" + Environment.NewLine);
+					stringBuilder.Insert(0, "      <cop:PDOMapping index=" + this.UInt16String(index) + " pdoMappingValueSubIndex0=" + this.UInt8String(mappingCount) + UserDefinedBusGenerator.AccessString(coo.accessType) + ">" + Environment.NewLine);
 					stringBuilder.AppendLine("      </cop:PDOMapping>");
 				}
 			}
@@ -559,33 +536,31 @@ namespace JaldeMex.Fdt.ParameterHelper
 			StringBuilder stringBuilder = new StringBuilder();
 			if (UserDefinedBusGenerator.ObjectHasChildren(coo))
 			{
-				CANopenObjectListCANopenObjectCANopenSubObject[] cANopenSubObject = coo.CANopenSubObject;
-				for (int i = 0; i < cANopenSubObject.Length; i++)
+				foreach (CANopenObjectListCANopenObjectCANopenSubObject subObject in coo.CANopenSubObject)
 				{
-					CANopenObjectListCANopenObjectCANopenSubObject cANopenObjectListCANopenObjectCANopenSubObject = cANopenSubObject[i];
-					byte b = UserDefinedBusGenerator.UInt8FromBytes(cANopenObjectListCANopenObjectCANopenSubObject.subIndex);
-					if (b > 0)
+					byte subIndex = UserDefinedBusGenerator.UInt8FromBytes(subObject.subIndex);
+					if (subIndex > 0)
 					{
-						if (cANopenObjectListCANopenObjectCANopenSubObject.accessType == CANopenObjectListCANopenObjectCANopenSubObjectAccessType.@const || cANopenObjectListCANopenObjectCANopenSubObject.accessType == CANopenObjectListCANopenObjectCANopenSubObjectAccessType.ro || cANopenObjectListCANopenObjectCANopenSubObject.defaultValue == null)
+						if (subObject.accessType == CANopenObjectListCANopenObjectCANopenSubObjectAccessType.@const || subObject.accessType == CANopenObjectListCANopenObjectCANopenSubObjectAccessType.ro || subObject.defaultValue == null)
 						{
 							continue;
 						}
-						uint num = this.UInt32FromString(cANopenObjectListCANopenObjectCANopenSubObject.defaultValue);
-						if (cANopenObjectListCANopenObjectCANopenSubObject.dataType[0] == 5)
+						uint value = this.UInt32FromString(subObject.defaultValue);
+						if (subObject.dataType[0] == 5)
 						{
-							stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(b) + " deviceParamValue=" + this.UInt8String((byte)num, true) + " />");
+							stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(subIndex) + " deviceParamValue=" + this.UInt8String((byte)value, true) + " />");
 						}
 						else
 						{
-							if (cANopenObjectListCANopenObjectCANopenSubObject.dataType[0] == 6)
+							if (subObject.dataType[0] == 6)
 							{
-								stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(b) + " deviceParamValue=" + this.UInt16String((ushort)num, true) + " />");
+								stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(subIndex) + " deviceParamValue=" + this.UInt16String((ushort)value, true) + " />");
 							}
 							else
 							{
-								if (cANopenObjectListCANopenObjectCANopenSubObject.dataType[0] == 7)
+								if (subObject.dataType[0] == 7)
 								{
-									stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(b) + " deviceParamValue=" + this.UInt32String(num, true) + " />");
+									stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(subIndex) + " deviceParamValue=" + this.UInt32String(value, true) + " />");
 								}
 							}
 						}
@@ -595,34 +570,34 @@ namespace JaldeMex.Fdt.ParameterHelper
 			}
 			else
 			{
-				bool flag = true;
+				bool hasWritableDefault = true;
 				if (coo.accessType == CANopenObjectListCANopenObjectAccessType.@const || coo.accessType == CANopenObjectListCANopenObjectAccessType.ro)
 				{
-					flag = false;
+					hasWritableDefault = false;
 				}
 				if (coo.defaultValue == null)
 				{
-					flag = false;
+					hasWritableDefault = false;
 				}
-				if (flag)
+				if (hasWritableDefault)
 				{
-					byte b2 = 0;
-					uint num2 = this.UInt32FromString(coo.defaultValue);
+					byte subIndex = 0;
+					uint value = this.UInt32FromString(coo.defaultValue);
 					if (coo.dataType[0] == 5)
 					{
-						stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(b2) + " deviceParamValue=" + this.UInt8String((byte)num2, true) + " />");
+						stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(subIndex) + " deviceParamValue=" + this.UInt8String((byte)value, true) + " />");
 					}
 					else
 					{
 						if (coo.dataType[0] == 6)
 						{
-							stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(b2) + " deviceParamValue=" + this.UInt16String((ushort)num2, true) + " />");
+							stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(subIndex) + " deviceParamValue=" + this.UInt16String((ushort)value, true) + " />");
 						}
 						else
 						{
 							if (coo.dataType[0] == 7)
 							{
-								stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(b2) + " deviceParamValue=" + this.UInt32String(num2, true) + " />");
+								stringBuilder.AppendLine("      <cop:DeviceParam index=" + this.UInt16String(index) + " subIndex=" + this.UInt8String(subIndex) + " deviceParamValue=" + this.UInt32String(value, true) + " />");
 							}
 						}
 					}
@@ -648,23 +623,23 @@ namespace JaldeMex.Fdt.ParameterHelper
 			ErrorValue result = null;
 			if (UserDefinedBusGenerator.ObjectHasChildren(coo))
 			{
-				this.MessageBoxShow("CANopen object has unexpected SubIndex: " + UserDefinedBusGenerator.UInt16FromBytes(coo.index).ToString());
+				this.ThrowException("CANopen object has unexpected SubIndex: " + UserDefinedBusGenerator.UInt16FromBytes(coo.index).ToString());
 			}
 			return result;
 		}
-		private void MessageBoxShow(string p)
+		private void ThrowException(string message)
 		{
-			throw new Exception(p);
+			throw new Exception(message);
 		}
 		private static bool ObjectHasChildren(CANopenObjectListCANopenObject coo)
 		{
 			return coo.CANopenSubObject != null && coo.CANopenSubObject.Length > 0;
 		}
-		private void AddIfSet(StringBuilder tw, string xmlSnippet)
+		private void AddIfSet(StringBuilder sb, string xmlSnippet)
 		{
 			if (xmlSnippet != null)
 			{
-				tw.Append(xmlSnippet);
+				sb.Append(xmlSnippet);
 			}
 		}
 		private string ObjectDispatchingList(CANopenObjectListCANopenObject coo, ushort index)
@@ -675,59 +650,55 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			throw new Exception("The method or operation is not implemented.");
 		}
-		private uint UInt32FromString(string p)
+		private uint UInt32FromString(string text)
 		{
-			bool flag;
-			return this.UInt32FromString(p, out flag);
+			bool dependsOnNodeId;
+			return this.UInt32FromString(text, out dependsOnNodeId);
 		}
-		private uint UInt32FromString(string p, out bool dependsOnNodeId)
+		private uint UInt32FromString(string text, out bool dependsOnNodeId)
 		{
 			uint result = 0u;
 			dependsOnNodeId = false;
-			p = (p ?? "0").ToLower().Trim();
-			if (p.Contains("$"))
+			text = (text ?? "0").ToLower().Trim();
+			if (text.Contains("$"))
 			{
 				dependsOnNodeId = true;
-				char[] separator = new char[]
+				string[] parts = text.Split('+');
+				if (parts.Length == 2)
 				{
-					'+'
-				};
-				string[] array = p.Split(separator);
-				if (array.Length == 2)
-				{
-					string text = array[0].Trim();
-					string s = array[1].Trim();
-					if (!text.StartsWith("$"))
+					string variable = parts[0].Trim();
+					string offset = parts[1].Trim();
+					if (!variable.StartsWith("$"))
 					{
-						string swap = text;
-						text = s;
-						s = swap;
+						string swap = variable;
+						variable = offset;
+						offset = swap;
 					}
-					if (text == "$nodeid")
+					if (variable == "$nodeid")
 					{
-						result = (uint)this.nodeId + this.UInt32FromString(s);
+						result = this.nodeId + this.UInt32FromString(offset);
 					}
 					else
 					{
-						this.MessageBoxShow("Dynamic variable unexpected: " + s);
+						this.ThrowException("Dynamic variable unexpected: " + offset);
 					}
 				}
 				else
 				{
-					this.MessageBoxShow("value unexpected!");
+					this.ThrowException("value unexpected!");
 				}
 			}
 			else
 			{
-				if (p.StartsWith("0x"))
+				if (text.StartsWith("0x"))
 				{
-					if (p.Length > 1)
+					if (text.Length > 1)
 					{
-						if (p[1] == 'x')
+						if (text[1] == 'x')
 						{
-							p = p.Substring(2);
+							text = text.Substring(2);
 						}
-						result = uint.Parse(p, NumberStyles.HexNumber);
+						result = uint.Parse(text, NumberStyles.HexNumber);
 					}
 					else
 					{
@@ -736,7 +707,7 @@ namespace JaldeMex.Fdt.ParameterHelper
 				}
 				else
 				{
-					result = uint.Parse(p);
+					result = uint.Parse(text);
 				}
 			}
 			return result;
@@ -749,22 +720,13 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			if (forceHex)
 			{
-				return UserDefinedBusGenerator.FormatInvariant("\"{0:x8}\"", new object[]
-				{
-					value
-				});
+				return UserDefinedBusGenerator.FormatInvariant("\"{0:x8}\"", value);
 			}
 			if (this.generateComments)
 			{
-				this.commentElement.Append(UserDefinedBusGenerator.FormatInvariant("<!-- {0} = 0x{0:x8} -->", new object[]
-				{
-					value
-				}));
+				this.commentElement.Append(UserDefinedBusGenerator.FormatInvariant("<!-- {0} = 0x{0:x8} -->", value));
 			}
-			return UserDefinedBusGenerator.FormatInvariant("\"{0}\"", new object[]
-			{
-				value
-			});
+			return UserDefinedBusGenerator.FormatInvariant("\"{0}\"", value);
 		}
 		private string UInt16String(ushort value)
 		{
@@ -774,22 +736,13 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			if (forceHex)
 			{
-				return UserDefinedBusGenerator.FormatInvariant("\"{0:x4}\"", new object[]
-				{
-					value
-				});
+				return UserDefinedBusGenerator.FormatInvariant("\"{0:x4}\"", value);
 			}
 			if (this.generateComments)
 			{
-				this.commentElement.Append(UserDefinedBusGenerator.FormatInvariant("<!-- {0} = 0x{0:x4} -->", new object[]
-				{
-					value
-				}));
+				this.commentElement.Append(UserDefinedBusGenerator.FormatInvariant("<!-- {0} = 0x{0:x4} -->", value));
 			}
-			return UserDefinedBusGenerator.FormatInvariant("\"{0}\"", new object[]
-			{
-				value
-			});
+			return UserDefinedBusGenerator.FormatInvariant("\"{0}\"", value);
 		}
 		private string UInt8String(byte value)
 		{
@@ -799,22 +752,13 @@ namespace JaldeMex.Fdt.ParameterHelper
 		{
 			if (forceHex)
 			{
-				return UserDefinedBusGenerator.FormatInvariant("\"{0:x2}\"", new object[]
-				{
-					value
-				});
+				return UserDefinedBusGenerator.FormatInvariant("\"{0:x2}\"", value);
 			}
 			if (this.generateComments)
 			{
-				this.commentElement.Append(UserDefinedBusGenerator.FormatInvariant("<!-- {0} = 0x{0:x2} -->", new object[]
-				{
-					value
-				}));
+				this.commentElement.Append(UserDefinedBusGenerator.FormatInvariant("<!-- {0} = 0x{0:x2} -->", value));
 			}
-			return UserDefinedBusGenerator.FormatInvariant("\"{0}\"", new object[]
-			{
-				value
-			});
+			return UserDefinedBusGenerator.FormatInvariant("\"{0}\"", value);
 		}
 		private string BoolString(bool value)
 		{
@@ -824,48 +768,47 @@ namespace JaldeMex.Fdt.ParameterHelper
 			}
 			return "\"0\"";
 		}
-		private static string AccessString(CANopenObjectListCANopenObjectAccessType cANopenObjectListCANopenObjectAccessType)
+		private static string AccessString(CANopenObjectListCANopenObjectAccessType accessType)
 		{
-			bool flag = false;
-			if (cANopenObjectListCANopenObjectAccessType == CANopenObjectListCANopenObjectAccessType._rw)
+			bool writable = false;
+			if (accessType == CANopenObjectListCANopenObjectAccessType._rw)
 			{
-				flag = true;
+				writable = true;
 			}
 			StringBuilder stringBuilder = new StringBuilder();
-			if (flag)
+			if (writable)
 			{
 				stringBuilder.Append(" fdt:writeAccess=\"1\"");
 			}
 			return stringBuilder.ToString();
 		}
-		private string AccessString(CANopenObjectListCANopenObjectCANopenSubObjectAccessType cANopenObjectListCANopenObjectAccessType)
+		private string AccessString(CANopenObjectListCANopenObjectCANopenSubObjectAccessType accessType)
 		{
-			bool flag = false;
-			if (cANopenObjectListCANopenObjectAccessType == CANopenObjectListCANopenObjectCANopenSubObjectAccessType._rw)
+			bool writable = false;
+			if (accessType == CANopenObjectListCANopenObjectCANopenSubObjectAccessType._rw)
 			{
-				flag = true;
+				writable = true;
 			}
 			StringBuilder stringBuilder = new StringBuilder();
-			if (flag)
+			if (writable)
 			{
 				stringBuilder.Append(" fdt:writeAccess=\"1\"");
 			}
 			return stringBuilder.ToString();
 		}
-		private static ushort UInt16FromBytes(byte[] ba)
+		private static ushort UInt16FromBytes(byte[] bytes)
 		{
-			ushort num = 0;
-			for (int i = 0; i < ba.Length; i++)
+			ushort value = 0;
+			foreach (byte b in bytes)
 			{
-				byte b = ba[i];
-				num = (ushort)(num << 8);
-				num += (ushort)b;
+				value = (ushort)(value << 8);
+				value += b;
 			}
-			return num;
+			return value;
 		}
-		private static byte UInt8FromBytes(byte[] ba)
+		private static byte UInt8FromBytes(byte[] bytes)
 		{
-			return ba[0];
+			return bytes[0];
 		}
 		static UserDefinedBusGenerator()
 		{
